@@ -1,0 +1,3 @@
+window.htmlElement = {
+    addClass: (id, className) => document.getElementById(id)?.classList.add(className)
+};
